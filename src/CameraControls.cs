@@ -25,6 +25,8 @@ public class CameraControls : MonoBehaviour
         
         topCamera = GameObject.FindGameObjectWithTag("TopCamera").GetComponent<Camera>();
         topCamera.enabled = false;
+        topCamToTargetY = topCamera.transform.position.y - target.position.y;
+        topCamToTargetZ = topCamera.transform.position.z - target.position.z;
     }
 
     public void Update()
@@ -43,11 +45,10 @@ public class CameraControls : MonoBehaviour
 
     public void LateUpdate()
     {
+        AdjustMainCamera();
+        AdjustTopCamera();
     }
 
-    /// <summary>
-    /// Never called from the shown code; LateUpdate is empty.
-    /// </summary>
     static void AdjustMainCamera()
     {
         // Main camera adjustments

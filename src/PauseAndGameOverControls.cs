@@ -23,8 +23,8 @@ public class PauseAndGameOverControls : MonoBehaviour
             TogglePauseGame();
             menuSrc.Play();
         }
-        // While gameOver holds, this runs every frame, so Play restarts the menu clip each frame.
-        if(gameOver){
+        // Runs once: the game-over menu, once shown, keeps Play from restarting the menu clip each frame.
+        if(gameOver && !gameOverMenu.activeSelf){
             Time.timeScale = 0f;
             gameOverMenu.SetActive(true);
             menuSrc.Play();

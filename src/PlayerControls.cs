@@ -38,8 +38,8 @@ public class PlayerControls : MonoBehaviour
         if (opponent.CompareTag("Enemy"))
         {
             string opponentName = opponent.name;
-            // Destroy on the Collider removes only the collider component, not the enemy object.
-            Destroy(opponent);
+            // The enemy object goes, not only its collider.
+            Destroy(opponent.gameObject);
             // Enemy color is taken from the object name, so prefab names must contain "Blue",
             // "Red" or "Green"; any other name counts as a mismatch.
             if (opponentName.Contains("Blue")){
@@ -61,9 +61,8 @@ public class PlayerControls : MonoBehaviour
             else
             {
                 src.PlayOneShot(nonMatchingCollisionEffect);
-                // Halving rounds in the player's favor: 15 becomes 8, 1 becomes 1, so a miss alone
-                // can only reach zero from a score of zero.
-                score -= score / 2;
+                // Halving rounds down: 15 becomes 7, 1 becomes 0, so misses can end the game.
+                score /= 2;
             }
             // Zero ends the game; the score starts at 0, so a first miss ends it at once.
             if (score == 0)
