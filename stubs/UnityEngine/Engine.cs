@@ -80,6 +80,6 @@ namespace UnityEngine
 
         // Messages are found by name, private ones too.
         static void Send(MonoBehaviour behaviour, string message, params object[] args) =>
-            behaviour.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(behaviour, args.Length == 0 ? null : args);
+            behaviour.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(behaviour, args);
     }
 }
