@@ -34,7 +34,7 @@ namespace UnityEngine
 
     public static class Engine
     {
-        static readonly HashSet<(Collider, Collider)> touching = new();
+        static HashSet<(Collider, Collider)> touching = new();
 
         // Start once before a behaviour's first Update, then Update, trigger checks and LateUpdate,
         // on active objects; destroyed objects go at the end of the frame.
@@ -62,20 +62,17 @@ namespace UnityEngine
         // OnTriggerEnter goes to both objects once, when two colliders start to overlap.
         static void CheckTriggers(List<Collider> colliders)
         {
+            var overlapping = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider a = colliders[i], b = colliders[j];
-                    if (!a.Overlaps(b))
-                        touching.Remove((a, b));
-                    else if (touching.Add((a, b)))
-                    {
-                        foreach (var behaviour in a.gameObject.components.OfType<MonoBehaviour>().ToList())
-                            Send(behaviour, "OnTriggerEnter", b);
-                        foreach (var behaviour in b.gameObject.components.OfType<MonoBehaviour>().ToList())
-                            Send(behaviour, "OnTriggerEnter", a);
-                    }
+                    if (a.Overlaps(b) && overlapping.Add((a, b)) && !touching.Contains((a, b)))
+                        foreach (var (self, other) in new[] { (a, b), (b, a) })
+                            foreach (var behaviour in self.gameObject.components.OfType<MonoBehaviour>().ToList())
+                                Send(behaviour, "OnTriggerEnter", other);
                 }
+            touching = overlapping;
         }
 
         // Messages are found by name, private ones too.
