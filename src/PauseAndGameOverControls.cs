@@ -21,7 +21,7 @@ public class PauseAndGameOverControls : MonoBehaviour
     public void Update(){
         if(Input.GetKeyDown(KeyCode.Escape) && !gameOver){
             TogglePauseGame();
-            menuSrc.Play();
+            if(isPaused) menuSrc.Play();
         }
         // Runs once: the game-over menu, once shown, keeps Play from restarting the menu clip each frame.
         if(gameOver && !gameOverMenu.activeSelf){
@@ -36,6 +36,7 @@ public class PauseAndGameOverControls : MonoBehaviour
         pauseMenu.SetActive(false);
         Time.timeScale = 1f;
         menuSrc.Stop();
+        PlayerControls.src.UnPause();
     }
 
     public void TogglePauseGame(){

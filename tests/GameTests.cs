@@ -228,11 +228,14 @@ public class GameTests
         Assert.Equal(1, Time.timeScale);
         Assert.Empty(Shown());
         Assert.True(PlayerControls.src.isPlaying);
+        Assert.False(PauseAndGameOverControls.menuSrc.isPlaying);
         Program.Command("esc");
         Program.Command("resume");
         Assert.Equal(1, Time.timeScale);
         Assert.Empty(Shown());
         Assert.False(PauseAndGameOverControls.isPaused);
+        Assert.True(PlayerControls.src.isPlaying);
+        Assert.False(PauseAndGameOverControls.menuSrc.isPlaying);
     }
 
     [Fact]
