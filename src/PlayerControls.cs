@@ -14,7 +14,7 @@ public class PlayerControls : MonoBehaviour
     /// not keep the last run's values.
     /// </summary>
     public static int speedPower = score / 50;
-    public static float spinSpeed = (float)(initSpinSpeed * Mathf.Pow(2, speedPower));
+    public static float spinSpeed = initSpinSpeed * Mathf.Pow(2, speedPower);
     public static int laneWidth = 25;
     public static float topCamX, topCamY;
     public static float tzPlayer;
@@ -24,7 +24,7 @@ public class PlayerControls : MonoBehaviour
         score = 0;
         initSpinSpeed = 50;
         speedPower = score / 50;
-        spinSpeed = (float)(initSpinSpeed * Mathf.Pow(2, speedPower));
+        spinSpeed = initSpinSpeed * Mathf.Pow(2, speedPower);
         laneWidth = 25;
         currLane = Lane.MIDDLE;
         src = GetComponent<AudioSource>();
@@ -75,7 +75,7 @@ public class PlayerControls : MonoBehaviour
         // Speed doubles every 50 points: score 120 gives power 2, so spinSpeed is 50 × 4 = 200
         // units per second.
         int speedPower = score / 50;
-        spinSpeed = (float)(initSpinSpeed * Mathf.Pow(2, speedPower));
+        spinSpeed = initSpinSpeed * Mathf.Pow(2, speedPower);
         tzPlayer = spinSpeed * Time.deltaTime;
         transform.Translate(0, 0, tzPlayer);
 
