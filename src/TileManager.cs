@@ -71,14 +71,14 @@ public class TileManager : MonoBehaviour
         }
         // Zone index from the tile the player is on: z 400 gives tile 16 and zone 16/15 = 1, so
         // the key checked is 1×25×15 = 375.
-        int zoneStartZ = (int)(playerTransform.position.z / tileLength) / (colorZoneSpacing + 1);
+        int zoneIndex = (int)(playerTransform.position.z / tileLength) / (colorZoneSpacing + 1);
         try{
             // Keys match those added in SpawnTile only because spawnZ is always a whole multiple
             // of tileLength.
-            if(activeColorZones.ContainsKey(zoneStartZ * (int) tileLength * (colorZoneSpacing + 1))){
-                SceneControls.ChangeZone(activeColorZones[zoneStartZ * (int) tileLength * (colorZoneSpacing + 1)]);
+            if(activeColorZones.ContainsKey(zoneIndex * (int) tileLength * (colorZoneSpacing + 1))){
+                SceneControls.ChangeZone(activeColorZones[zoneIndex * (int) tileLength * (colorZoneSpacing + 1)]);
                 // Removing the key makes each zone recolor the player once.
-                activeColorZones.Remove(zoneStartZ * (int) tileLength * (colorZoneSpacing + 1));
+                activeColorZones.Remove(zoneIndex * (int) tileLength * (colorZoneSpacing + 1));
             }
         }catch (KeyNotFoundException){
 
