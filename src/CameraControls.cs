@@ -52,9 +52,8 @@ public class CameraControls : MonoBehaviour
     static void AdjustMainCamera()
     {
         // Main camera adjustments
-        Vector3 approach;
         Vector3 targetDirection = target.position - mainCamera.transform.position;
-        approach = targetDirection.normalized;
+        Vector3 approach = targetDirection.normalized;
 
         // Target differences
         Quaternion targetRotation = Quaternion.LookRotation(approach);
@@ -81,8 +80,7 @@ public class CameraControls : MonoBehaviour
 
         // Apply
         topCamera.transform.rotation = Quaternion.Slerp(topCamera.transform.rotation, targetRotation, Time.deltaTime * 50);
-        Vector3 newPos = target.transform.position;
-        newPos = new Vector3(newPos.x, topCamToTargetY, target.transform.position.z + topCamToTargetZ);
+        Vector3 newPos = new Vector3(target.position.x, topCamToTargetY, target.position.z + topCamToTargetZ);
         // With spinSpeed 50 and a 60 fps frame, the factor is about 0.83; at or above 1 Slerp
         // clamps and the camera snaps to the target.
         topCamera.transform.position = Vector3.Slerp(topCamera.transform.position, newPos, Time.deltaTime * PlayerControls.spinSpeed);
