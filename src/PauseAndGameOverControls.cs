@@ -21,7 +21,6 @@ public class PauseAndGameOverControls : MonoBehaviour
     public void Update(){
         if(Input.GetKeyDown(KeyCode.Escape) && !gameOver){
             TogglePauseGame();
-            if(isPaused) menuSrc.Play();
         }
         // Runs once: the game-over menu, once shown, keeps Play from restarting the menu clip each frame.
         if(gameOver && !gameOverMenu.activeSelf){
